@@ -91,7 +91,7 @@ public class Scene {
 		Add<ShadowPickUp>("Weapon Shadow", shadows, 20, 0, 0).PickUpType = InventoryType.Sniper;
 		Add<ShadowPickUp>("Health Shadow", shadows, 0, 0, 6).PickUpType = InventoryType.Health;
 		Add<ShadowPickUp>("Shield Shadow", shadows, -8, 0, 0).PickUpType = InventoryType.Shield;
-		foreach (var (x, z) in new[] { (6, 0), (0, -7), (-5, 5), (40, 0) }) {
+		foreach (var (x, z) in new[] { (40, 0), (6, 0), (0, -7), (-5, 5) }) {
 			Add<ShadowEnemy>("Enemy Shadow", shadows, x, 0, z).shadowType = PoolObjectType.Enemy;
 		}
 		Add<ShadowEnemy>("Helicopter Shadow", shadows, 0, 0, 15).shadowType = PoolObjectType.Helicopter;

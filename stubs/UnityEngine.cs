@@ -200,6 +200,7 @@ namespace UnityEngine {
 			routines.Clear();
 			PlayerPrefs.prefs.Clear();
 			Time.timeScale = 1;
+			Time.realtimeSinceStartup = 0;
 			SceneManagement.SceneManager.lastLevel = -1;
 		}
 	}
