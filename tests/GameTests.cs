@@ -96,10 +96,10 @@ public class GameTests {
 		Scene.Play(3);
 		Assert.Equal(2, Scene.Enemies().Length);
 		Assert.Equal(2, scene.handler.refObjects.enemyShadow.Count(s => !s.gameObject.activeSelf));
+		Assert.All(Scene.Enemies(), e => Assert.True(Vector3.Distance(e.transform.position, default) <= 10));
 		scene.Kill();
 		Scene.Play(3);
 		Assert.Equal(2, Scene.Enemies().Length);
-		Assert.All(Scene.Enemies(), e => Assert.True(Vector3.Distance(e.transform.position, default) <= 10));
 		Assert.All(scene.handler.refObjects.enemyShadow, s => Assert.True(s.gameObject.activeSelf));
 	}
 
