@@ -71,6 +71,7 @@ namespace FPSWeapons {
 			playerTrans = GameController.Instance.getPlayer().transform;
 		}
 		GameObject obj;
+		private IEnumerator missionRoutine, wavesRoutine;
 
 		public void StartGame() {
 			GameController.Instance.isGameOver = false;
@@ -141,8 +142,8 @@ namespace FPSWeapons {
 		}
 
 		public void NextMission () {
-			StopCoroutine(CurrentMission());
-			StartCoroutine(CurrentMission());
+			if (missionRoutine != null) StopCoroutine(missionRoutine);
+			StartCoroutine(missionRoutine = CurrentMission());
 		}
 
 		private IEnumerator CurrentMission (){
@@ -279,8 +280,8 @@ namespace FPSWeapons {
 		#region EnemiesWaves
 
 		private void SimpleEnemy() {
-			StopCoroutine(EnemyWaves());
-			StartCoroutine(EnemyWaves());
+			if (wavesRoutine != null) StopCoroutine(wavesRoutine);
+			StartCoroutine(wavesRoutine = EnemyWaves());
 			maxEnemies = refObjects.maxEnemies;
 			UpdateKillCount();
 			GameController.Instance.uiController.ShowWeaponIndicator();
@@ -304,7 +305,7 @@ namespace FPSWeapons {
 					}
 				}
 	            StopCoroutine(EnemyWaves());
-				StartCoroutine(EnemyWaves());
+				StartCoroutine(wavesRoutine = EnemyWaves());
 			} else {
 				foreach (ShadowEnemy item in refObjects.enemyShadow) {
 					if (item && !item.gameObject.activeInHierarchy) {

@@ -54,6 +54,8 @@ public class GameTests {
 	[Fact]
 	public void StepsComeInOrderAndYesRunsOnlyTheCurrentOne() {
 		Start(PickHealth, PickShield);
+		Scene.Play(1);
+		scene.handler.NextMission();
 		Scene.Play(1.5f);
 		Assert.Equal("Health", PopUp);
 		Assert.Empty(Scene.PickUps());
