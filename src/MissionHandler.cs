@@ -290,7 +290,7 @@ namespace FPSWeapons {
 
 		private IEnumerator EnemyWaves (){
 	        yield return null;
-			if (alertEnemies + killedEnemies < refObjects.maxEnemies) {
+			if (alertEnemies + killedEnemies < maxEnemies) {
 	            for (int i = 0; i < refObjects.enemyShadow.Count; i++) {
 					if (refObjects.enemyShadow[i] && refObjects.enemyShadow[i].gameObject.activeInHierarchy 
 						&& refObjects.enemyShadow[i].shadowType.Equals (PoolObjectType.Enemy)) {

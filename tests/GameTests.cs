@@ -122,6 +122,20 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void AWaveKilledAtOnceStillLetsTheNextWaveCome() {
+		Start(SimpleEnemy, SimpleEnemy);
+		Yes();
+		Scene.Play(1);
+		scene.Kill();
+		scene.Kill();
+		Scene.Play(0.1f);
+		scene.Kill();
+		Yes();
+		Scene.Play(1);
+		Assert.Equal(2, Scene.Enemies().Length);
+	}
+
+	[Fact]
 	public void HelicopterDropsTheWaveAtItsShadowAndFliesOn() {
 		Start(HeliEnemy, PickShield);
 		Yes();
