@@ -36,8 +36,8 @@ namespace FPSWeapons {
 			// set score 
 			int _score = GameController.Instance.currentMissionHandler.getTotalEnemiesKilled();
 			float health = GameController.Instance.playerController.getHealth();
-			int killedEnemyCash = ((int)_score * (int)health);
-			int killedEnemyGold = (int)_score;
+			int killedEnemyCash = _score * (int)health;
+			int killedEnemyGold = _score;
 			GameController.Instance.uiController.SetTotalCash(killedEnemyCash);
 			GameController.Instance.uiController.SetTotalGold(killedEnemyGold);
 
