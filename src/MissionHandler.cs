@@ -99,8 +99,8 @@ namespace FPSWeapons {
 			print("Alert Enemies :"+alertEnemies+ "/b Killed Enemies :"+killedEnemies+"/b max Enemies :"+maxEnemies);
 			if (killedEnemies >= maxEnemies){
 				alertEnemies = 0;
-				killedEnemies = alertEnemies;
-				maxEnemies = alertEnemies;
+				killedEnemies = 0;
+				maxEnemies = 0;
 				NextMission();
 			}
 			UpdateKillCount();
